@@ -37,9 +37,10 @@ public class Patator : MonoBehaviour {
 		chiffreMax = int.Parse(inputChiffreMax.GetComponent<InputField>().text);
 		print("[" + chiffreMin + ":" + chiffreMax + "]");
 
-		// Stops and resets the win spin so the game can be started again.
+		// Stops and resets the win spin and drops any pending question so the game can be started again.
 		tournerPatator = false;
 		patator.transform.rotation = Quaternion.identity;
+		chiffreDemande = -1;
 
 		changeDialog("Bonjour, je suis Patator !\nChoisi secrètement un chiffre entre " + chiffreMin + " et " + chiffreMax + " et je vais essayer de le deviner en te posant quelques questions...");
 
@@ -89,9 +90,10 @@ public class Patator : MonoBehaviour {
 				FindChild(cestMoins.name,"Touche").GetComponent<RawImage>().color = colorGrey;
 			}
 			if(Input.GetKeyDown(KeyCode.RightArrow)) {
-				// Right arrow means "higher": the guess becomes the new bottom.
+				// Right arrow means "higher": the guess becomes the new bottom, then the midpoint rounded
+				// up is asked, so the top can be reached.
 				chiffreMin = chiffreDemande;
-				chiffreDemande = (chiffreMax-chiffreMin)/2 + chiffreMin;
+				chiffreDemande = (chiffreMax-chiffreMin+1)/2 + chiffreMin;
 				demander(chiffreDemande);
 			}
 			if(Input.GetKey(KeyCode.RightArrow)) {

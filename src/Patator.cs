@@ -45,9 +45,9 @@ public class Patator : MonoBehaviour {
 		changeDialog("Bonjour, je suis Patator !\nChoisi secrètement un chiffre entre " + chiffreMin + " et " + chiffreMax + " et je vais essayer de le deviner en te posant quelques questions...");
 
 		setTimeout(() => {
-			// First guess is the range midpoint plus or minus chiffreMax/20; the int Random.Range
+			// First guess is the range midpoint plus or minus its width/20; the int Random.Range
 			// excludes its upper bound. For 0 to 100: midpoint 50, spread 5, so 45 to 54.
-			chiffreDemande = Random.Range((chiffreMax-chiffreMin)/2 + chiffreMin - chiffreMax/20,(chiffreMax-chiffreMin)/2 + chiffreMin + chiffreMax/20);
+			chiffreDemande = Random.Range((chiffreMax-chiffreMin)/2 + chiffreMin - (chiffreMax-chiffreMin)/20,(chiffreMax-chiffreMin)/2 + chiffreMin + (chiffreMax-chiffreMin)/20);
 			demander(chiffreDemande);
 			cestPlus.SetActive(true);
 			cestMoins.SetActive(true);
@@ -67,6 +67,8 @@ public class Patator : MonoBehaviour {
 				cestPlus.SetActive(false);
 				cestMoins.SetActive(false);
 				cestMonChiffre.SetActive(false);
+				// The buttons are hidden now, so FindChild below would find nothing.
+				return;
 			}
 			if(Input.GetKey(KeyCode.DownArrow)) {
 				FindChild(cestMonChiffre.name,"Texte").GetComponent<Text>().color = colorWhite;
@@ -121,6 +123,7 @@ public class Patator : MonoBehaviour {
 	}
 
 	public void changeDialog(string text) {
+		StopAllCoroutines();
 		// Uses <= so the last scheduled prefix is the whole text. Each prefix shows 0.02 s after
 		// the previous one, so 100 characters take 2 s.
 		for(var i = 0; i <= text.Length; i ++) {

@@ -9,10 +9,7 @@ using System.Reflection;
 namespace UnityEngine {
 	public enum KeyCode { LeftArrow, RightArrow, DownArrow }
 
-	public struct Color {
-		public float r, g, b, a;
-		public Color(float r, float g, float b, float a) { this.r = r; this.g = g; this.b = b; this.a = a; }
-	}
+	public record struct Color(float r, float g, float b, float a);
 
 	// Euler angles in degrees: enough for turns about one axis.
 	public struct Quaternion {
@@ -20,13 +17,10 @@ namespace UnityEngine {
 		public static Quaternion identity => new Quaternion();
 	}
 
-	public class WaitForSeconds {
-		public float seconds;
-		public WaitForSeconds(float seconds) { this.seconds = seconds; }
-	}
+	public record WaitForSeconds(float seconds);
 
 	public static class Random {
-		static System.Random random = new System.Random();
+		static System.Random random = new();
 		public static int Range(int min, int max) => random.Next(min, max);
 	}
 
@@ -56,7 +50,7 @@ namespace UnityEngine {
 		public string name;
 		public Transform transform;
 		public bool activeSelf = true;
-		internal List<Component> components = new List<Component>();
+		internal List<Component> components = new();
 		public GameObject(string name) {
 			this.name = name;
 			transform = AddComponent<Transform>();
@@ -69,18 +63,19 @@ namespace UnityEngine {
 			return component;
 		}
 		public T GetComponent<T>() => components.OfType<T>().FirstOrDefault();
-		public static GameObject Find(string name) => Engine.scene.FirstOrDefault(o => o.name == name);
+		public static GameObject Find(string name) => Engine.scene.FirstOrDefault(o => o.name == name && o.activeSelf);
 	}
 
 	public class MonoBehaviour : Component {
 		internal bool started;
 		public static void print(object message) => Console.WriteLine(message);
-		public void StartCoroutine(IEnumerator routine) => Engine.Resume(routine);
+		public void StartCoroutine(IEnumerator routine) => Engine.Resume(this, routine);
+		public void StopAllCoroutines() => Engine.waiting.RemoveAll(w => w.owner == this);
 	}
 
 	public static class Engine {
-		internal static List<GameObject> scene = new List<GameObject>();
-		static List<(double due, IEnumerator routine)> waiting = new List<(double, IEnumerator)>();
+		internal static List<GameObject> scene = new();
+		internal static List<(double due, IEnumerator routine, MonoBehaviour owner)> waiting = new();
 		static double time;
 		const BindingFlags Private = BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DoNotWrapExceptions;
 
@@ -89,8 +84,8 @@ namespace UnityEngine {
 			waiting.Clear();
 		}
 
-		internal static void Resume(IEnumerator routine) {
-			if (routine.MoveNext()) waiting.Add((time + ((WaitForSeconds)routine.Current).seconds, routine));
+		internal static void Resume(MonoBehaviour owner, IEnumerator routine) {
+			if (routine.MoveNext()) waiting.Add((time + ((WaitForSeconds)routine.Current).seconds, routine, owner));
 		}
 
 		static void Call(MonoBehaviour behaviour, string name) => behaviour.GetType().GetMethod(name, Private)?.Invoke(behaviour, Private, null, null, null);
@@ -107,7 +102,7 @@ namespace UnityEngine {
 			while (waiting.Any(w => w.due <= time)) {
 				var next = waiting.MinBy(w => w.due);
 				waiting.Remove(next);
-				Resume(next.routine);
+				Resume(next.owner, next.routine);
 			}
 		}
 	}

@@ -16,12 +16,12 @@ public class PatatorTests {
 
 	[Fact]
 	public void StartTypesTheIntroThenAsksAroundTheMiddle() {
-		var jeu = Program.Scene("0", "100");
+		var jeu = Program.Scene("1000", "1010");
 		Engine.Frame(0);
 		Engine.Frame(0.2f, KeyCode.LeftArrow);
 		Assert.InRange(Dialog(jeu).Length, 5, 15);
 		Assert.StartsWith(Dialog(jeu), "Bonjour, je suis Patator !");
-		Assert.InRange(Chiffre(jeu), 45, 54);
+		Assert.Equal(1005, Chiffre(jeu));
 		Assert.True(jeu.cestPlus.activeSelf && jeu.cestMoins.activeSelf && jeu.cestMonChiffre.activeSelf);
 	}
 
@@ -52,11 +52,12 @@ public class PatatorTests {
 	public void DownArrowWinsThenRestartStopsTheSpinAndTheQuestion() {
 		var jeu = Program.Scene("0", "100");
 		Chiffre(jeu);
+		Engine.Frame(0, KeyCode.LeftArrow);
 		Engine.Frame(0, KeyCode.DownArrow);
 		Engine.Frame(3);
 		Assert.StartsWith("Ouai ! J'ai trouvé !", Dialog(jeu));
 		Assert.False(jeu.cestPlus.activeSelf || jeu.cestMoins.activeSelf || jeu.cestMonChiffre.activeSelf);
-		Assert.Equal(10, jeu.patator.transform.rotation.y);
+		Assert.Equal(5, jeu.patator.transform.rotation.y);
 		jeu.lancerJeu();
 		Chiffre(jeu);
 		Assert.Equal(0, jeu.patator.transform.rotation.y);
